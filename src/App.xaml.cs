@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace WhatChanged
+{
+    public partial class App : Application
+    {
+    }
+}
