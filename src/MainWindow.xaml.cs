@@ -73,22 +73,27 @@ namespace WhatChanged
 
         private System.Threading.Tasks.Task Watcher_OnAddedAsync(IFileSystemEvent e, CancellationToken token)
         {
-            if (MyDict1.TryGetValue(e.FullName, out var temp))
+            // The lookup, the add and the count are done under one lock, so two events for the same
+            // new path can't both add it, and no count is lost.
+            lock (MyDict1)
             {
-                // An existing entry is bumped in place, and the live sort on Popularity moves it
-                // in the list.
-                temp.Popularity++;
-            }
-            else
-            {
-                Drink d = new Drink(e.FullName, 1);
-                MyDict1.Add(e.FullName, d);
+                if (MyDict1.TryGetValue(e.FullName, out var temp))
+                {
+                    // An existing entry is bumped in place, and the live sort on Popularity moves it
+                    // in the list.
+                    temp.Popularity++;
+                }
+                else
+                {
+                    Drink d = new Drink(e.FullName, 1);
+                    MyDict1.Add(e.FullName, d);
 
-                // This handler runs off the UI thread, and a collection bound to the list may only
-                // change on the dispatcher thread, so the add is queued there and can show up
-                // after later counts.
-                Dispatcher.BeginInvoke(new Action(() => { MyCol1.Add(d); }));
+                    // This handler runs off the UI thread, and a collection bound to the list may only
+                    // change on the dispatcher thread, so the add is queued there and can show up
+                    // after later counts.
+                    Dispatcher.BeginInvoke(new Action(() => { MyCol1.Add(d); }));
 
+                }
             }
             // now split into words as well 
             SplitIntoWords(e.FullName);
@@ -108,16 +113,19 @@ namespace WhatChanged
             for (int i = 2; i < words.Length; i++)
             {
                 string compareString = words[i];
-                if (MyDict2.TryGetValue(compareString, out var temp))
+                lock (MyDict2)
                 {
-                    temp.Popularity++;
+                    if (MyDict2.TryGetValue(compareString, out var temp))
+                    {
+                        temp.Popularity++;
+                    }
+                    else
+                    {
+                        Drink d = new Drink(compareString, 1);
+                        MyDict2.Add(compareString, d);
+                        Dispatcher.BeginInvoke(new Action(() => { MyCol2.Add(d); }));
+                   }
                 }
-                else
-                {
-                    Drink d = new Drink(compareString, 1);
-                    MyDict2.Add(compareString, d);
-                    Dispatcher.BeginInvoke(new Action(() => { MyCol2.Add(d); }));
-               }
         }
     }
             private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
