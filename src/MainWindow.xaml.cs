@@ -17,22 +17,22 @@ namespace WhatChanged
     /// </summary>
     public partial class MainWindow : Window
     {
-        private ObservableConcurrentDictionary<string, Drink> MyDict1 { get { return myDict; } }
-        private ObservableConcurrentDictionary<string, Drink> MyDict2 { get { return myDict2; } }
-        private ObservableCollection<Drink> myCol = new ObservableCollection<Drink>();
-        private ObservableCollection<Drink> myCol2 = new ObservableCollection<Drink>();
+        private ObservableConcurrentDictionary<string, Drink> PathCounts { get { return pathCounts; } }
+        private ObservableConcurrentDictionary<string, Drink> WordCounts { get { return wordCounts; } }
+        private ObservableCollection<Drink> pathList = new ObservableCollection<Drink>();
+        private ObservableCollection<Drink> wordList = new ObservableCollection<Drink>();
 
-        private ObservableConcurrentDictionary<string, Drink> myDict = new ObservableConcurrentDictionary<string, Drink>();
-        private ObservableConcurrentDictionary<string, Drink> myDict2 = new ObservableConcurrentDictionary<string, Drink>();
+        private ObservableConcurrentDictionary<string, Drink> pathCounts = new ObservableConcurrentDictionary<string, Drink>();
+        private ObservableConcurrentDictionary<string, Drink> wordCounts = new ObservableConcurrentDictionary<string, Drink>();
 
-        public ObservableCollection<Drink> MyCol1 { get => myCol; 
+        public ObservableCollection<Drink> PathList { get => pathList; 
             set {
-                myCol = value;
+                pathList = value;
             }
         }
-        public ObservableCollection<Drink> MyCol2 { get => myCol2; 
+        public ObservableCollection<Drink> WordList { get => wordList; 
             set {
-                myCol2 = value;
+                wordList = value;
             }
         }
 
@@ -75,9 +75,9 @@ namespace WhatChanged
         {
             // The lookup, the add and the count are done under one lock, so two events for the same
             // new path can't both add it, and no count is lost.
-            lock (MyDict1)
+            lock (PathCounts)
             {
-                if (MyDict1.TryGetValue(e.FullName, out var temp))
+                if (PathCounts.TryGetValue(e.FullName, out var temp))
                 {
                     // An existing entry is bumped in place, and the live sort on Popularity moves it
                     // in the list.
@@ -86,12 +86,12 @@ namespace WhatChanged
                 else
                 {
                     Drink d = new Drink(e.FullName, 1);
-                    MyDict1.Add(e.FullName, d);
+                    PathCounts.Add(e.FullName, d);
 
                     // This handler runs off the UI thread, and a collection bound to the list may only
                     // change on the dispatcher thread, so the add is queued there and can show up
                     // after later counts.
-                    Dispatcher.BeginInvoke(new Action(() => { MyCol1.Add(d); }));
+                    Dispatcher.BeginInvoke(new Action(() => { PathList.Add(d); }));
 
                 }
             }
@@ -113,17 +113,17 @@ namespace WhatChanged
             for (int i = 2; i < words.Length; i++)
             {
                 string compareString = words[i];
-                lock (MyDict2)
+                lock (WordCounts)
                 {
-                    if (MyDict2.TryGetValue(compareString, out var temp))
+                    if (WordCounts.TryGetValue(compareString, out var temp))
                     {
                         temp.Popularity++;
                     }
                     else
                     {
                         Drink d = new Drink(compareString, 1);
-                        MyDict2.Add(compareString, d);
-                        Dispatcher.BeginInvoke(new Action(() => { MyCol2.Add(d); }));
+                        WordCounts.Add(compareString, d);
+                        Dispatcher.BeginInvoke(new Action(() => { WordList.Add(d); }));
                    }
                 }
         }
@@ -142,17 +142,17 @@ namespace WhatChanged
             LB.DataContext = null;
             if (((RadioButton)sender).Name == "FullPathOpt")
             {
-                ListCollectionView cvs = (ListCollectionView)CollectionViewSource.GetDefaultView(MyCol1);
+                ListCollectionView cvs = (ListCollectionView)CollectionViewSource.GetDefaultView(PathList);
                 cvs.CustomSort = new NewComparer();
-                LB.DataContext = MyCol1;
+                LB.DataContext = PathList;
                 cvs.LiveSortingProperties.Add("Popularity");
                 cvs.IsLiveSorting = true;
             }
             else
             {
-                ListCollectionView cvs = (ListCollectionView)CollectionViewSource.GetDefaultView(MyCol2);
+                ListCollectionView cvs = (ListCollectionView)CollectionViewSource.GetDefaultView(WordList);
                 cvs.CustomSort = new NewComparer();
-                LB.DataContext = MyCol2;
+                LB.DataContext = WordList;
                 cvs.LiveSortingProperties.Add("Popularity");
                 cvs.IsLiveSorting = true;
             }
