@@ -77,11 +77,11 @@ namespace WhatChanged
             // new path can't both add it, and no count is lost.
             lock (PathCounts)
             {
-                if (PathCounts.TryGetValue(e.FullName, out var temp))
+                if (PathCounts.TryGetValue(e.FullName, out var existing))
                 {
                     // An existing entry is bumped in place, and the live sort on Popularity moves it
                     // in the list.
-                    temp.Popularity++;
+                    existing.Popularity++;
                 }
                 else
                 {
@@ -112,17 +112,17 @@ namespace WhatChanged
             // "b.txt" are counted.
             for (int i = 2; i < words.Length; i++)
             {
-                string compareString = words[i];
+                string word = words[i];
                 lock (WordCounts)
                 {
-                    if (WordCounts.TryGetValue(compareString, out var temp))
+                    if (WordCounts.TryGetValue(word, out var existing))
                     {
-                        temp.Popularity++;
+                        existing.Popularity++;
                     }
                     else
                     {
-                        Drink d = new Drink(compareString, 1);
-                        WordCounts.Add(compareString, d);
+                        Drink d = new Drink(word, 1);
+                        WordCounts.Add(word, d);
                         Dispatcher.BeginInvoke(new Action(() => { WordList.Add(d); }));
                    }
                 }
